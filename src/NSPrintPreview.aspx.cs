@@ -13,12 +13,9 @@ using Microsoft.VisualBasic;
 using System.Text;
 using System.Globalization;
 using CDataManager;
-using CrystalDecisions.CrystalReports.Engine;
-using clsLib;
 using System.Data.SqlClient;
 using System.Web.Services;
 using System.Web.Script.Serialization;
-using CMedwareXtaCAS;
 
 
 public partial class NS_NSPrintPreview : System.Web.UI.Page

@@ -8,6 +8,52 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
 public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+    protected void Page_Load(object sender, System.EventArgs e) {
+        // The query parameter Print picks the print: Histopathology, IVParticulate, else the intake/output slip.
+        if (string.CompareOrdinal(this.Request["Print"], "Histopathology") == 0) {
+            this.LoadHistopathologyRequests();
+        }
+        else if (string.CompareOrdinal(this.Request["Print"], "IVParticulate") == 0) {
+            this.IVparticulateReport(this.Request["slno"]);
+        }
+        else {
+            this.LoadIntakeOutTake();
+        }
+    }
+
+    /// <summary>
+    /// Fills the patient's placeholders of the slip: [PatientID], [PatientName], [Age], [Sex], [IPNo], [Room], [Bed].
+    /// </summary>
+    private void PatientDetails(ref string strHtml) {
+        System.Data.DataTable dtPat = new Cylaza.Sysatro.CAS.Domain.PatientBLL().GetPatientById(this.Request["pt_no"]);
+        System.Data.DataTable dtIP = new Cylaza.Sysatro.CAS.Domain.InPatientBLL().GetInPatientInfo(this.Request["IPNo"]);
+        string strName = "", strAge = "", strSex = "", strRoom = "", strBed = "";
+        if (dtPat.Rows.Count > 0) {
+            strName = Strings.StrConv(dtPat.Rows[0]["PTC_TITLE"].ToString().Replace(".", "") + ". " + dtPat.Rows[0]["PTC_PTNAME"], VbStrConv.ProperCase, 0);
+            strAge = dtPat.Rows[0]["PtAge"].ToString();
+            strSex = this.GetGender(dtPat.Rows[0]["PTC_SEX"].ToString());
+        }
+        if (dtIP.Rows.Count > 0) {
+            strRoom = dtIP.Rows[0]["RMC_DESC"].ToString();
+            strBed = dtIP.Rows[0]["BedNo"].ToString();
+        }
+        strHtml = strHtml.Replace("[PatientID]", Server.HtmlEncode(this.Request["pt_no"])).Replace("[PatientName]", Server.HtmlEncode(strName))
+            .Replace("[Age]", Server.HtmlEncode(strAge)).Replace("[Sex]", Server.HtmlEncode(strSex)).Replace("[IPNo]", Server.HtmlEncode(this.Request["IPNo"]))
+            .Replace("[Room]", Server.HtmlEncode(strRoom)).Replace("[Bed]", Server.HtmlEncode(strBed));
+    }
+
+    /// <summary>The word for a sex code: M Male, F Female, another code as it is.</summary>
+    private string GetGender(string strSex) {
+        switch (strSex.Trim().ToUpper()) {
+            case "M":
+                return "Male";
+            case "F":
+                return "Female";
+            default:
+                return strSex;
+        }
+    }
+
     private object LoadIntakeOutTake() {
         System.Data.DataTable dt;
         System.Data.DataTable dtir;

@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using System.Data;
 using System.IO;
 using Microsoft.VisualBasic;
-using Cylaza.Mediware.CAS.Domain;
+using Cylaza.Sysatro.CAS.Domain;
 using System.Reflection;
 public partial class NS_NSPrintPreview : System.Web.UI.Page
 {
