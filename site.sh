@@ -11,8 +11,10 @@ PGBIN=/usr/lib/postgresql/15/bin
 PGPORT=5544 FCGIPORT=9001 WEBPORT=8080  # PGPORT is also in web.config
 
 install_all() {
-    if ! command -v fastcgi-mono-server4 >/dev/null || ! command -v nginx >/dev/null || [ ! -x $PGBIN/initdb ]; then
-        apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-fastcgi-server4 nginx-light postgresql
+    if ! command -v fastcgi-mono-server4 >/dev/null || ! command -v nginx >/dev/null || [ ! -x $PGBIN/initdb ] ||
+        ! /usr/bin/python3 -c 'import pytest, requests' 2>/dev/null; then
+        apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-fastcgi-server4 nginx-light postgresql \
+            curl python3-pytest python3-requests
     fi
     (cd "$ROOT" && npm ci --no-audit --no-fund && dotnet build -c Release -nologo -v q)
 }
@@ -73,6 +75,6 @@ case "${1:-}" in
     install) install_all ;;
     start) start ;;
     stop) stop ;;
-    test) install_all; start; cd "$ROOT" && python3 -m pytest -q tests ;;
+    test) install_all; start; cd "$ROOT" && /usr/bin/python3 -m pytest -q tests ;;
     *) echo "usage: bash site.sh install|start|stop|test" >&2; exit 2 ;;
 esac
