@@ -2,8 +2,6 @@
 
 public partial class NS_NSPrintPreview {
 
-    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
-
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl spTitle;
 
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl lblid;
