@@ -27,7 +27,6 @@ namespace Cylaza.Sysatro.CAS.Domain
             {
                 doctors.Add(new DoctorDto
                 {
-                    DoCode = dr["DoCode"].ToString(),
                     DocName = dr["DocName"].ToString(),
                     DocQualification = dr["DocQualification"].ToString(),
                     Speciality = dr["DocSpeciality"].ToString()
