@@ -85,9 +85,9 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                                 strLine = strLine + "<tr><td style='height: 10px'></td></tr>";
                             }
 
+                            strHtml = strHtml.Replace("[Clinical]", HttpUtility.HtmlEncode(DR["PA_CLINICAL"].ToString()));
                             if (!Information.IsDBNull(DR["PA_CLINICAL"]))
                             {
-                                strHtml = strHtml.Replace("[Clinical]", HttpUtility.HtmlEncode(DR["PA_CLINICAL"].ToString()));
                                 strLine = strLine + " <tr><td style='width: 5%;height: 35px;'></td>";
                                 strLine = strLine + "<td><h4 class='Subtittle' style='width: 595px;margin-top: 15px;font-weight: bold'> Clinical Diagnosis (if no diagnosis, please provide relevent details) </h4></td> </tr>";
                                 strLine = strLine + " <tr><td style='width: 5%'></td>";

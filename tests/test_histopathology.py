@@ -23,5 +23,5 @@ def test_request_with_empty_sections_prints_without_them(data):
     html = request_print(data, "2")
     assert "Dr. Ann Lee" in html and "<strong>John Test</strong>" in html
     for heading in ("History & Clinical Findings", "Radiology Findings", "Endoscopy", "Operation date", "Tissue Specimen",
-                    "<b>1</b>", "Comments (if any)"):
+                    "<b>1</b>", "Comments (if any)", "[Clinical]"):
         assert heading not in html
