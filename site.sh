@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # The print-preview site on 127.0.0.1:
 #   bash site.sh install   installs what is missing (Debian packages, npm scripts) and builds bin/
-#   bash site.sh start     starts PostgreSQL (database created from db/schema.sql), fastcgi-mono-server4 and nginx
+#   bash site.sh start     install, then starts PostgreSQL (database created from db/schema.sql), fastcgi-mono-server4 and nginx
 #   bash site.sh stop      stops them
 #   bash site.sh test      install, start, then the tests under tests/
 set -euo pipefail
@@ -16,7 +16,7 @@ install_all() {
         apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-fastcgi-server4 nginx-light postgresql \
             curl python3-pytest python3-requests
     fi
-    (cd "$ROOT" && npm ci --no-audit --no-fund && dotnet build -c Release -nologo -v q)
+    (cd "$ROOT" && { [ -d node_modules ] || npm ci --no-audit --no-fund; } && dotnet build -c Release -nologo -v q)
 }
 
 stop() {
@@ -73,7 +73,7 @@ CONF
 
 case "${1:-}" in
     install) install_all ;;
-    start) start ;;
+    start) install_all; start ;;
     stop) stop ;;
     test) install_all; start; cd "$ROOT" && /usr/bin/python3 -m pytest -q tests ;;
     *) echo "usage: bash site.sh install|start|stop|test" >&2; exit 2 ;;

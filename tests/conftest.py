@@ -49,18 +49,19 @@ def data():
     d = {"pt": k + "P", "ip": k + "A", "ip_pr": k + "B", "ip_none": k + "C", "doc": k + "D", "ward_bl": k + "W1",
          "ward": k + "W2", "today": today, "yday": today - datetime.timedelta(days=1)}
     day = lambda n: (today - datetime.timedelta(days=n)).isoformat()
+    # Rows that may be there already are added only where missing, and only those added are taken out at the end.
+    added = sql("""
+INSERT INTO HOSPITAL VALUES ('0', 'Test General Hospital', '1 Test Road') ON CONFLICT DO NOTHING RETURNING 'HOSPITAL', HOSP_CODE;
+INSERT INTO INOUT_ITEM VALUES ('FIRSTIN', 'O1', 'Water', '1'), ('SECONDIN', 'P1', 'Normal Saline', '1'),
+    ('FIRSTIN', 'B1', 'Glycine', '1'), ('FIRSTOUT', 'BO1', 'Bladder Wash', '1'), ('FOURTHOUT', 'V1', 'Vomitus', '1')
+    ON CONFLICT DO NOTHING RETURNING ITEM_TYPE, ITEM_CODE;""").split()
     sql(f"""
-INSERT INTO HOSPITAL VALUES ('0', 'Test General Hospital', '1 Test Road') ON CONFLICT (HOSP_CODE) DO UPDATE
-    SET HOSP_NAME = EXCLUDED.HOSP_NAME, HOSP_ADDRESS = EXCLUDED.HOSP_ADDRESS;
 INSERT INTO PATIENT VALUES ('{d["pt"]}', 'Mr.', 'john test', 'M', '1980-01-01');
 INSERT INTO DOCTOR VALUES ('{d["doc"]}', 'Dr. Ann Lee', 'MBBS, MD', 'Urology');
 INSERT INTO IPADMISSION VALUES ('{d["ip"]}', '{d["pt"]}', '{d["doc"]}', '2026-12-01 09:30', 'Ward A', 'B-7'),
     ('{d["ip_pr"]}', '{d["pt"]}', '{d["doc"]}', '2026-11-01 09:30', 'Ward A', 'B-8'),
     ('{d["ip_none"]}', '{d["pt"]}', '{d["doc"]}', '2026-10-01 09:30', 'Ward A', 'B-9');
 INSERT INTO NURSESTATION_PARAM VALUES ('{d["ward_bl"]}', TRUE), ('{d["ward"]}', FALSE);
-INSERT INTO INOUT_ITEM VALUES ('FIRSTIN', 'O1', 'Water', '1'), ('SECONDIN', 'P1', 'Normal Saline', '1'),
-    ('FIRSTIN', 'B1', 'Glycine', '1'), ('FIRSTOUT', 'BO1', 'Bladder Wash', '1'), ('FOURTHOUT', 'V1', 'Vomitus', '1')
-    ON CONFLICT DO NOTHING;
 INSERT INTO INTAKEOUTPUT (IP_NO, INDATE, WEIGHT) VALUES ('{d["ip"]}', '{day(0)}', 69), ('{d["ip"]}', '{day(1)}', 70),
     ('{d["ip_pr"]}', '{day(3)}', 60), ('{d["ip_pr"]}', '{day(4)}', 60), ('{d["ip_pr"]}', '{day(5)}', 61);
 INSERT INTO INTAKEOUTPUT_ENTRY (SLNO, INTAKETIME, ION_INTAKENGT, ITEM_OR, VALUE_ORA, ITEM_PAR, VALUE_PAR, BLADDERINITEM,
@@ -94,4 +95,17 @@ VALUES ('{d["pt"]}', '{d["ip"]}', 'Normal saline', 'B123', 'Acme Pharma', 'Y', '
     '2026-12-13 17:00', 'Returned to supplier', 'Y', 'Fibres found', 'Informed');""")
         slnos[status] = sql(f"SELECT MAX(SLNO) FROM IV_PARTICULATE WHERE IP_NO = '{d['ip']}'").strip()
     d["iv_pharmacy"], d["iv_nursing"] = slnos["Y"], slnos["N"]
-    return d
+    yield d
+    rows = ", ".join(f"('{key}')" for key in added) or "(NULL)"
+    sql(f"""
+DELETE FROM INTAKEOUTPUT_ENTRY WHERE SLNO IN (SELECT SLNO FROM INTAKEOUTPUT WHERE IP_NO LIKE '{k}%');
+DELETE FROM INTAKEOUTPUT WHERE IP_NO LIKE '{k}%';
+DELETE FROM INFUSION_TRANSFUSION WHERE IP_NO LIKE '{k}%';
+DELETE FROM PATHOLOGY_REQUEST WHERE IP_NO LIKE '{k}%';
+DELETE FROM IV_PARTICULATE WHERE IP_NO LIKE '{k}%';
+DELETE FROM IPADMISSION WHERE IP_NO LIKE '{k}%';
+DELETE FROM PATIENT WHERE PT_NO LIKE '{k}%';
+DELETE FROM DOCTOR WHERE DO_CODE LIKE '{k}%';
+DELETE FROM NURSESTATION_PARAM WHERE OUTLET_CODE LIKE '{k}%';
+DELETE FROM INOUT_ITEM WHERE ITEM_TYPE || '|' || ITEM_CODE IN (VALUES {rows});
+DELETE FROM HOSPITAL WHERE 'HOSPITAL|' || HOSP_CODE IN (VALUES {rows});""")
