@@ -136,7 +136,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                 sb.AppendLine("<th  style='text-align: center;width: 3%;'>ml</th>");
             }
             sb.AppendLine("<th  style='text-align: center;width: 3%;'>Total</th>");
-            sb.AppendLine("<tr>");
+            sb.AppendLine("</tr>");
             if (dt != null && dt.Rows.Count > 0)
             {
                 double bInTotal;
@@ -172,7 +172,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                     ora1 = "";
                     if (!Information.IsDBNull(dt.Rows[i]["ITEM_OR"]))
                     {
-                        ora = ioCollection.GetInOutItem("", "", "FIRSTIN", "1", dt.Rows[i]["ITEM_OR"].ToString(), "").Rows[0]["ITEM"].ToString();
+                        DataTable dtItemName = ioCollection.GetInOutItem("", "", "FIRSTIN", "1", dt.Rows[i]["ITEM_OR"].ToString(), "");
+                        ora = dtItemName.Rows.Count > 0 ? dtItemName.Rows[0]["ITEM"].ToString() : "";
                     }
                     else
                     {
@@ -190,7 +191,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                     prn1 = "";
                     if (!Information.IsDBNull(dt.Rows[i]["ITEM_PAR"]))
                     {
-                        prn = ioCollection.GetInOutItem("", "", "SECONDIN", "1", dt.Rows[i]["ITEM_PAR"].ToString(), "").Rows[0]["ITEM"].ToString();
+                        DataTable dtItemName = ioCollection.GetInOutItem("", "", "SECONDIN", "1", dt.Rows[i]["ITEM_PAR"].ToString(), "");
+                        prn = dtItemName.Rows.Count > 0 ? dtItemName.Rows[0]["ITEM"].ToString() : "";
                     }
                     else
                     {
@@ -205,7 +207,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                     oth1 = "";
                     if (!Information.IsDBNull(dt.Rows[i]["ITEM_OTH"]))
                     {
-                        oth = ioCollection.GetInOutItem("", "", "THIRDIN", "1", dt.Rows[i]["ITEM_OTH"].ToString(), "").Rows[0]["ITEM"].ToString();
+                        DataTable dtItemName = ioCollection.GetInOutItem("", "", "THIRDIN", "1", dt.Rows[i]["ITEM_OTH"].ToString(), "");
+                        oth = dtItemName.Rows.Count > 0 ? dtItemName.Rows[0]["ITEM"].ToString() : "";
                     }
                     else
                     {
@@ -222,7 +225,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                         double blVal = 0.00;
                         if (!Information.IsDBNull(dt.Rows[i]["BLADDERINITEM"]))
                         {
-                            blItem = ioCollection.GetInOutItem("", "", "FIRSTIN", "1", dt.Rows[i]["BLADDERINITEM"].ToString(), "").Rows[0]["ITEM"].ToString();
+                            DataTable dtItemName = ioCollection.GetInOutItem("", "", "FIRSTIN", "1", dt.Rows[i]["BLADDERINITEM"].ToString(), "");
+                            blItem = dtItemName.Rows.Count > 0 ? dtItemName.Rows[0]["ITEM"].ToString() : "";
                         }
                         else
                         {
@@ -289,7 +293,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                         double blVal = 0.00;
                         if (!Information.IsDBNull(dt.Rows[i]["BLADDEROUTITEM"]))
                         {
-                            blItem = ioCollection.GetInOutItem("", "", "FIRSTOUT", "1", dt.Rows[i]["BLADDEROUTITEM"].ToString(), "").Rows[0]["ITEM"].ToString();
+                            DataTable dtItemName = ioCollection.GetInOutItem("", "", "FIRSTOUT", "1", dt.Rows[i]["BLADDEROUTITEM"].ToString(), "");
+                            blItem = dtItemName.Rows.Count > 0 ? dtItemName.Rows[0]["ITEM"].ToString() : "";
                         }
                         else
                         {
@@ -365,18 +370,18 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
             if ((dt.Rows.Count == 0) & (infusionqty > 0))
             {
                 sb.AppendLine("<tr>");
-                sb.AppendLine("<td colspan='18' style='text-align: right;font-weight: bold;' class='clsIntakeBlance'>Total Intake Output Balance</td>");
+                sb.AppendLine("<td colspan='" + (nsDto.SHOWBLADDERIRRGN ? 23 : 19) + "' style='text-align: right;font-weight: bold;' class='clsIntakeBlance'>Total Intake Output Balance</td>");
                 sb.AppendLine("<td style='text-align: right;font-weight: bold;'>0</td>");
                 sb.AppendLine("</tr>");
 
 
                 sb.AppendLine("<tr>");
-                sb.AppendLine("<td colspan='18' style='text-align: right;font-weight: bold;' class='clsInfusionBlance'>Total Infusion/Transfusion</td>");
+                sb.AppendLine("<td colspan='" + (nsDto.SHOWBLADDERIRRGN ? 23 : 19) + "' style='text-align: right;font-weight: bold;' class='clsInfusionBlance'>Total Infusion/Transfusion</td>");
                 sb.AppendLine("<td style='text-align: right;font-weight: bold;'>" + infusionqty + "</td>");
                 sb.AppendLine("</tr>");
 
                 sb.AppendLine("<tr>");
-                sb.AppendLine("<td colspan='18' style='text-align: right;font-weight: bold;' class='clsInfusionBlance'>Total Balance</td>");
+                sb.AppendLine("<td colspan='" + (nsDto.SHOWBLADDERIRRGN ? 23 : 19) + "' style='text-align: right;font-weight: bold;' class='clsInfusionBlance'>Total Balance</td>");
                 sb.AppendLine("<td style='text-align: right;font-weight: bold;'>" + (infusionqty) + "</td>");
                 sb.AppendLine("</tr>");
 

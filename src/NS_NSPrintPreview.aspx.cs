@@ -120,7 +120,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
             System.Data.DataTable dtIPDet;
             dtIPDet = objConBLL.Get_IPAdmissDetails(this.Request["IPNo"]);
             objCriteria.Add("DoCode", "=", this.Request["DoCode"], "");
-            objDocResultDto = objDocBLL.Retrieve(objCriteria).ElementAtOrDefault(0);
+            objDocResultDto = objDocBLL.Retrieve(objCriteria).ElementAtOrDefault(0) ?? objDocResultDto;
             if ((string.CompareOrdinal(this.Request["CallFrom"], "PNS") != 0)) {
                 strHtml = strHtml.Replace("[DoctorName]", Server.HtmlEncode(objDocResultDto.DocName.ToString()));
                 strHtml = strHtml.Replace("[DocQualification]", Server.HtmlEncode(objDocResultDto.DocQualification.ToString()));
@@ -339,7 +339,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["ION_INTAKENGT"].ToString() + "</td>");
                         bALN = Microsoft.VisualBasic.Conversion.Val(dtir.Rows[dtrCount]["ION_INTAKENGT"].ToString());
                         if ((Information.IsDBNull(dtir.Rows[dtrCount]["ITEM_OR"]) == false)) {
-                            strTankName = Conversions.ToString(objInOutBLL.GetInOutItem("", "", "FIRSTIN", "1", dtir.Rows[dtrCount]["ITEM_OR"].ToString()).Rows[0]["ITEM"]);
+                            System.Data.DataTable dtItemName = objInOutBLL.GetInOutItem("", "", "FIRSTIN", "1", dtir.Rows[dtrCount]["ITEM_OR"].ToString());
+                            strTankName = (dtItemName.Rows.Count > 0) ? Conversions.ToString(dtItemName.Rows[0]["ITEM"]) : "";
                         }
                         else {
                             strTankName = "";
@@ -351,7 +352,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         string strTankNamePAR = "";
                         string strQtyPAR = "";
                         if ((Information.IsDBNull(dtir.Rows[dtrCount]["ITEM_PAR"]) == false)) {
-                            strTankNamePAR = Conversions.ToString(objInOutBLL.GetInOutItem("", "", "SECONDIN", "1", dtir.Rows[dtrCount]["ITEM_PAR"].ToString()).Rows[0]["ITEM"]);
+                            System.Data.DataTable dtItemName = objInOutBLL.GetInOutItem("", "", "SECONDIN", "1", dtir.Rows[dtrCount]["ITEM_PAR"].ToString());
+                            strTankNamePAR = (dtItemName.Rows.Count > 0) ? Conversions.ToString(dtItemName.Rows[0]["ITEM"]) : "";
                         }
                         else {
                             strTankNamePAR = "";
@@ -363,7 +365,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         string strTankNameOTH = "";
                         string strQtyOTH = "";
                         if ((Information.IsDBNull(dtir.Rows[dtrCount]["ITEM_OTH"]) == false)) {
-                            strTankNameOTH = Conversions.ToString(objInOutBLL.GetInOutItem("", "", "THIRDIN", "1", dtir.Rows[dtrCount]["ITEM_OTH"].ToString()).Rows[0]["ITEM"]);
+                            System.Data.DataTable dtItemName = objInOutBLL.GetInOutItem("", "", "THIRDIN", "1", dtir.Rows[dtrCount]["ITEM_OTH"].ToString());
+                            strTankNameOTH = (dtItemName.Rows.Count > 0) ? Conversions.ToString(dtItemName.Rows[0]["ITEM"]) : "";
                         }
                         else {
                             strTankNameOTH = "";
@@ -377,7 +380,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                             double qtyIrrigationBI = 0;
                             // Column 4 Intake Bladder Irrgn
                             if ((Information.IsDBNull(dtir.Rows[dtrCount]["BLADDERINITEM"]) == false)) {
-                                strTankNameBI = Conversions.ToString(objInOutBLL.GetInOutItem("", "", "FIRSTIN", "1", dtir.Rows[dtrCount]["BLADDERINITEM"].ToString()).Rows[0]["ITEM"]);
+                                System.Data.DataTable dtItemName = objInOutBLL.GetInOutItem("", "", "FIRSTIN", "1", dtir.Rows[dtrCount]["BLADDERINITEM"].ToString());
+                                strTankNameBI = (dtItemName.Rows.Count > 0) ? Conversions.ToString(dtItemName.Rows[0]["ITEM"]) : "";
                             }
                             else {
                                 strTankNameBI = "";
@@ -433,7 +437,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                             string strTankNameBO = "";
                             double qtyIrrigationBO = 0;
                             if ((Information.IsDBNull(dtir.Rows[dtrCount]["BLADDEROUTITEM"]) == false)) {
-                                strTankNameBO = Conversions.ToString(objInOutBLL.GetInOutItem("", "", "FIRSTOUT", "1", dtir.Rows[dtrCount]["BLADDEROUTITEM"].ToString()).Rows[0]["ITEM"]);
+                                System.Data.DataTable dtItemName = objInOutBLL.GetInOutItem("", "", "FIRSTOUT", "1", dtir.Rows[dtrCount]["BLADDEROUTITEM"].ToString());
+                                strTankNameBO = (dtItemName.Rows.Count > 0) ? Conversions.ToString(dtItemName.Rows[0]["ITEM"]) : "";
                             }
                             else {
                                 strTankNameBO = "";
@@ -666,6 +671,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         foreach (System.Data.DataRow dr in dutc) {
                             if ((rCount <= 5)) {
                                 objInOutput.SLNO = Conversions.ToString(dr["SLNO"]);
+                                dtir = new System.Data.DataTable();
                                 
                                 if ((objInOutBLL.GetInoutEntryDetails(objInOutput).Select("", "IntakeTime desc").Length > 0)) {
                                     dtir = objInOutBLL.GetInoutEntryDetails(objInOutput).Select("", "IntakeTime desc").CopyToDataTable();

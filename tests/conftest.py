@@ -42,12 +42,13 @@ def dmy(day):
 
 @pytest.fixture(scope="session")
 def data():
-    """An in-patient with two days of intake/output, one with an earlier latest day, one with no entries, a ward with
-    bladder-irrigation columns and one without, a histopathology request or two, and I/V particulate reports."""
+    """An in-patient with two days of intake/output, one with an earlier latest day, one with no entries, one whose entry
+    names an item no longer listed as active, a ward with bladder-irrigation columns and one without, a histopathology
+    request or two, and I/V particulate reports."""
     k = "T" + uuid.uuid4().hex[:6]
     today = datetime.date.today()
-    d = {"pt": k + "P", "ip": k + "A", "ip_pr": k + "B", "ip_none": k + "C", "doc": k + "D", "ward_bl": k + "W1",
-         "ward": k + "W2", "today": today, "yday": today - datetime.timedelta(days=1)}
+    d = {"pt": k + "P", "ip": k + "A", "ip_pr": k + "B", "ip_none": k + "C", "ip_gone": k + "E", "doc": k + "D",
+         "ward_bl": k + "W1", "ward": k + "W2", "today": today, "yday": today - datetime.timedelta(days=1)}
     day = lambda n: (today - datetime.timedelta(days=n)).isoformat()
     # Rows that may be there already are added only where missing, and only those added are taken out at the end.
     added = sql("""
@@ -60,10 +61,14 @@ INSERT INTO PATIENT VALUES ('{d["pt"]}', 'Mr.', 'john test', 'M', '1980-01-01');
 INSERT INTO DOCTOR VALUES ('{d["doc"]}', 'Dr. Ann Lee', 'MBBS, MD', 'Urology');
 INSERT INTO IPADMISSION VALUES ('{d["ip"]}', '{d["pt"]}', '{d["doc"]}', '2026-12-01 09:30', 'Ward A', 'B-7'),
     ('{d["ip_pr"]}', '{d["pt"]}', '{d["doc"]}', '2026-11-01 09:30', 'Ward A', 'B-8'),
-    ('{d["ip_none"]}', '{d["pt"]}', '{d["doc"]}', '2026-10-01 09:30', 'Ward A', 'B-9');
+    ('{d["ip_none"]}', '{d["pt"]}', '{d["doc"]}', '2026-10-01 09:30', 'Ward A', 'B-9'),
+    ('{d["ip_gone"]}', '{d["pt"]}', '{d["doc"]}', '2026-09-01 09:30', 'Ward A', 'B-6');
 INSERT INTO NURSESTATION_PARAM VALUES ('{d["ward_bl"]}', TRUE), ('{d["ward"]}', FALSE);
 INSERT INTO INTAKEOUTPUT (IP_NO, INDATE, WEIGHT) VALUES ('{d["ip"]}', '{day(0)}', 69), ('{d["ip"]}', '{day(1)}', 70),
-    ('{d["ip_pr"]}', '{day(3)}', 60), ('{d["ip_pr"]}', '{day(4)}', 60), ('{d["ip_pr"]}', '{day(5)}', 61);
+    ('{d["ip_pr"]}', '{day(3)}', 60), ('{d["ip_pr"]}', '{day(4)}', 60), ('{d["ip_pr"]}', '{day(5)}', 61),
+    ('{d["ip_gone"]}', '{day(0)}', 70);
+INSERT INTO INTAKEOUTPUT_ENTRY (SLNO, INTAKETIME, ITEM_OR, VALUE_ORA, OUT_URINE)
+    SELECT SLNO, INDATE + TIME '08:00', '{k}I', 200, 150 FROM INTAKEOUTPUT WHERE IP_NO = '{d["ip_gone"]}';
 INSERT INTO INTAKEOUTPUT_ENTRY (SLNO, INTAKETIME, ION_INTAKENGT, ITEM_OR, VALUE_ORA, ITEM_PAR, VALUE_PAR, BLADDERINITEM,
     IN_BLADDERVALUE, OUT_URINE, OUT_OTHITEM, OUT_OTHVALUE, BLADDEROUTITEM, OUT_BLADDERVALUE, NGTOUT)
     SELECT SLNO, INDATE + TIME '08:00', 50, 'O1', 200, 'P1', 500, 'B1', 1000, 300, 'V1', 100, 'BO1', 900, 0

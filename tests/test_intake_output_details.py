@@ -34,3 +34,9 @@ def test_details_without_bladder_columns(data):
 def test_empty_day_answers_empty_table(data):
     html = details("0", data["ip_none"], dmy(data["today"]), data["ward"])
     assert html.strip() == "</table>"
+
+
+def test_entry_of_an_unlisted_item_prints_without_its_name(data):
+    slno = sql(f"SELECT SLNO FROM INTAKEOUTPUT WHERE IP_NO = '{data['ip_gone']}'").strip()
+    html = details(slno, data["ip_gone"], dmy(data["today"]), data["ward"])
+    assert cell_after(html, "Total Intake Output Balance") == "50"

@@ -50,3 +50,8 @@ def test_nurse_station_slip_has_summary_details_patient_box_and_charts(data):
 def test_admission_without_entries_says_no_details(data):
     html, _ = print_area(sign_in(data["ward"]), IPNo=data["ip_none"], pt_no=data["pt"], DoCode=data["doc"])
     assert "<td>No details found</td>" in html
+
+
+def test_entry_of_an_unlisted_item_prints_without_its_name(data):
+    html, _ = print_area(sign_in(data["ward"]), IPNo=data["ip_gone"], pt_no=data["pt"], DoCode=data["doc"])
+    assert cell_after(html, "Total Intake Output Balance") == "50"

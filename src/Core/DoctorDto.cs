@@ -5,8 +5,8 @@ namespace Cylaza.Sysatro.CAS.Core
     /// </summary>
     public class DoctorDto
     {
-        public string DocName { get; set; }
-        public string DocQualification { get; set; }
-        public string Speciality { get; set; }
+        public string DocName { get; set; } = "";
+        public string DocQualification { get; set; } = "";
+        public string Speciality { get; set; } = "";
     }
 }
