@@ -294,10 +294,11 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
             strTable += "<tbody><tr>";
             strTable += "<td bgcolor='#F5F5F5' class='style1'>Patient ID</td>";
             // The branch depends on whether ipno is present in the request. When it is, the
-            // admission details are fetched for that IP number directly.
+            // admission details are fetched for that IP number directly; when it is not, for the
+            // patient's latest admission.
             if (Request["ipno"] == null)
             {
-                 dtIP = objUHIncharge.GetPatientAdmissonsList(Request["ipno"]);
+                 dtIP = objUHIncharge.GetPatientAdmissonsList(Request["Pt_No"]);
                 if (dtIP.Rows.Count > 0)
                 {
                     // Only the first admission in the list is used to fetch the in-patient
@@ -329,15 +330,15 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                 strTable += "</tr>";
                 strTable += " <tr>";
                 strTable += "<td bgcolor='#F5F5F5' class='style1'>IP No.</td>";
-                // The IP number shown is read from the query string, not from the in-patient
-                // record.
-                strTable += " <td><strong>" + HttpUtility.HtmlEncode(Request.QueryString["ipno"].ToString()) + "</strong></td>";
+                // The IP number shown is read from the query string, or is that of the admission
+                // found when the query string has none.
+                strTable += " <td><strong>" + HttpUtility.HtmlEncode(Request.QueryString["ipno"] ?? dtIP.Rows[0]["IP_NO"].ToString()) + "</strong></td>";
                 strTable += "<td bgcolor='#F5F5F5'>Admit Date</td>";
                 if (!Information.IsDBNull(dtInPatient.Rows[0]["AdmitDate"]))
                 {
                     // The admit date is formatted through GenFunction.GetDateString, not the
                     // invariant-culture pattern used in the report body.
-                    strTable += "<td><strong>" + objGen.GetDateString(Convert.ToDateTime(dtInPatient.Rows[0]["AdmitDate"]), "dd/MM/yyyy hh:m:ss tt") + "</strong></td>";
+                    strTable += "<td><strong>" + objGen.GetDateString(Convert.ToDateTime(dtInPatient.Rows[0]["AdmitDate"]), "dd/MM/yyyy hh:mm:ss tt") + "</strong></td>";
                 }
                 else
                 {
@@ -365,15 +366,15 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                     strTable += " <td><strong></strong></td>";
                 }
                 strTable += "</tr>";
-                strTable += "</tr> </tbody></table>";
-                strTable += "</tr> </tbody></table>";
+                strTable += " </tbody></table>";
                 // Patient Info End
             }
             return strTable;
         }
         catch (Exception ex)
         {
-            // Any exception yields null rather than partial markup. The caller passes this to
+            objGen.AddToLogFile("Method : " + MethodBase.GetCurrentMethod().Name + " , Exception: " + ex.Message + " Exception Path : " + HttpContext.Current.Request.RawUrl, ex, "", "");
+            // Any exception is logged and yields null rather than partial markup. The caller passes this to
             // String.Replace, which treats a null replacement as empty, so [PATIENTDETAILS] is
             // simply removed from the report.
             return null;

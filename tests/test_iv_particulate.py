@@ -1,5 +1,5 @@
 """Job 4: the I/V particulate matter report print."""
-from conftest import print_area, sign_in
+from conftest import cell_after, print_area, sign_in
 
 
 def report(data, slno):
@@ -26,3 +26,8 @@ def test_unknown_slno_prints_headers_and_patient_box_only(data):
     html = report(data, "0")
     assert "REPORTING FOR PARTICULATE MATTER IN I/V BOTTLES" in html and "<strong>John Test</strong>" in html
     assert "I/v solution name" not in html
+
+
+def test_report_without_ipno_shows_the_latest_admission(data):
+    html = print_area(sign_in(), Print="IVParticulate", Pt_No=data["pt"], slno=data["iv_nursing"])[0]
+    assert "<strong>John Test</strong>" in html and cell_after(html, "IP No.") == "<strong>" + data["ip"] + "</strong>"
