@@ -228,6 +228,10 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                 strHtml = strHtml.Replace("[Speciality]", "");
             }
         }
+        else
+        {
+            strHtml = strHtml.Replace("[DoctorName]", "").Replace("[DocQualification]", "").Replace("[Speciality]", "");
+        }
 
             genfun.RunScript(this, "$('#divsecClose').hide();", true);
             PrintAreaDiv.InnerHtml = strHtml;
