@@ -54,7 +54,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
         }
     }
 
-    private object LoadIntakeOutTake() {
+    private void LoadIntakeOutTake() {
         System.Data.DataTable dt;
         System.Data.DataTable dtir;
         string strHtml;
@@ -70,7 +70,6 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
         Cylaza.Sysatro.CAS.Domain.PatientBLL objPatientBLL;
         System.Text.StringBuilder builder;
         int i;
-        object functionReturnValue = null;
         string strBalance = "";
         string strOut = "";
         string strFileName = "";
@@ -135,18 +134,16 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                 strHtml = strHtml.Replace("data-pattblStyle", "style='display:none;'");
                 dt = objPatientBLL.GetPatientById(this.Request["PT_NO"]);
                 this.lblid.InnerText = this.Request["PT_NO"];
-                this.lblPatient.InnerText = Strings.StrConv(Conversions.ToString(Operators.ConcatenateObject(dt.Rows[0]["PTC_TITLE"].ToString().Replace(".", "") + ". ", dt.Rows[0]["PTC_PTNAME"])), VbStrConv.ProperCase, 0);
+                this.lblPatient.InnerText = Strings.StrConv(dt.Rows[0]["PTC_TITLE"].ToString().Replace(".", "") + ". " + dt.Rows[0]["PTC_PTNAME"], VbStrConv.ProperCase, 0);
                 this.lblAge.InnerText = dt.Rows[0]["PtAge"].ToString();
                 this.lblSex.InnerText = this.GetGender(Conversions.ToString(dt.Rows[0]["PTC_SEX"]));
                 objGenFunc.RunScript(this, "$('#divPatientDet').show();", true);
             }
             dt.Clear();
-            Cylaza.Sysatro.CAS.Core.IntakeOutputDto objIODto;
             if (string.CompareOrdinal(this.Request["CallFrom"], "PNS") == 0) {
                 objInOutput = new Cylaza.Sysatro.CAS.Core.IntakeOutputDto();
-                Cylaza.Sysatro.CAS.Core.IntakeOutputDto withVar = objInOutput;
-                withVar.INDATE = System.DateTime.Now.Date;
-                withVar.IPNO = this.Request["IPNo"];
+                objInOutput.INDATE = System.DateTime.Now.Date;
+                objInOutput.IPNO = this.Request["IPNo"];
                 dt = objInOutBLL.GetInOutSummary(objInOutput);
                 // Adding Columns to dataTAble for Infusion details
                 if (dt != null && dt.Rows.Count > 0) {
@@ -170,7 +167,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         double TotalInfusion = 0;
                         if ((Information.IsDBNull(dr["INDATE"]) == false)) {
                             string fromDateTime;
-                            fromDateTime = Conversions.ToString(Operators.ConcatenateObject(dr["INDATE"], " 06:00:00 AM"));
+                            fromDateTime = dr["INDATE"] + " 06:00:00 AM";
                             System.DateTime frmDate = default(System.DateTime);
                             System.DateTime toDate = default(System.DateTime);
                             System.DateTime fDate = default(System.DateTime);
@@ -187,17 +184,17 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                             dr["INFTRANSQTY"] = 0;
                             dr["TOTALBALANCE"] = dr["BALANCE"];
                         }
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("<tr data-dsslno='", dr["SLNO"]), "' data-dsdate='"), dr["INDATE"]), "' title='Click the row for viewing details'>")));
+                        builder.AppendLine("<tr data-dsslno='" + dr["SLNO"] + "' data-dsdate='" + dr["INDATE"] + "' title='Click the row for viewing details'>");
                         builder.AppendLine("<td>" + Conversions.ToString(rowCount) + "</td>");
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='display:none;'>", dr["SLNO"]), "</td>")));
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td>", dr["INDATE"]), "</td>")));
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td>", dr["WEIGHT"]), "</td>")));
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td>", dr["INTAKE_SUM"]), "</td>")));
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td>", dr["OUTPUT_SUM"]), "</td>")));
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td>", dr["INFTRANSQTY"]), "</td>")));
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td>", dr["TOTALBALANCE"]), "</td>")));
+                        builder.AppendLine("<td style='display:none;'>" + dr["SLNO"] + "</td>");
+                        builder.AppendLine("<td>" + dr["INDATE"] + "</td>");
+                        builder.AppendLine("<td>" + dr["WEIGHT"] + "</td>");
+                        builder.AppendLine("<td>" + dr["INTAKE_SUM"] + "</td>");
+                        builder.AppendLine("<td>" + dr["OUTPUT_SUM"] + "</td>");
+                        builder.AppendLine("<td>" + dr["INFTRANSQTY"] + "</td>");
+                        builder.AppendLine("<td>" + dr["TOTALBALANCE"] + "</td>");
                         builder.AppendLine("</tr>");
-                        rowCount = checked(rowCount + 1);
+                        rowCount++;
                     }
                     builder.AppendLine("</table>");
                     builder.AppendLine("</div>");
@@ -206,24 +203,21 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
             }
             else if ((string.CompareOrdinal(this.Request["CallFrom"], "PR") == 0)) {
                 objInOutput.IPNO = this.Request["IPNo"];
-                Cylaza.Sysatro.CAS.Core.IntakeOutputDto withVar1 = objInOutput;
-                withVar1.INDATE = System.DateTime.Now.Date;
+                objInOutput.INDATE = System.DateTime.Now.Date;
                 dt = objInOutBLL.GetInOutSummary(objInOutput, false);
             }
             else if ((string.CompareOrdinal(this.Request["CallFrom"], "InTake") == 0)) {
                 objInOutput.IPNO = this.Request["IPNo"];
                 if (!string.IsNullOrEmpty(this.Request["Indate"])) {
-                    objIODto = objInOutput;
-                    System.DateTime withVar2 = objIODto.INDATE;
-                    objGenFunc.ConvertToDate(this.Request["Indate"], ref withVar2, "dd/MM/yyyy");
-                    objIODto.INDATE = withVar2;
+                    System.DateTime inDate = objInOutput.INDATE;
+                    objGenFunc.ConvertToDate(this.Request["Indate"], ref inDate, "dd/MM/yyyy");
+                    objInOutput.INDATE = inDate;
                 }
                 dt = objInOutBLL.GetInOutSummary(objInOutput, true);
             }
             else {
                 objInOutput.IPNO = this.Request["IPNo"];
-                Cylaza.Sysatro.CAS.Core.IntakeOutputDto withVar3 = objInOutput;
-                withVar3.INDATE = System.DateTime.Now.Date;
+                objInOutput.INDATE = System.DateTime.Now.Date;
                 dt = objInOutBLL.GetInOutSummary(objInOutput, true);
             }
             if (dt != null && dt.Rows.Count == 0) {
@@ -234,7 +228,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
             }
             else if (dt != null && dt.Rows.Count > 0) {
                 if (string.CompareOrdinal(this.Request["CallFrom"], "PNS") == 0) {
-                    builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<h3 style='text-align: center;'>Intake Output Details on ", dt.Rows[0]["INDATE"]), "</h3>")));
+                    builder.AppendLine("<h3 style='text-align: center;'>Intake Output Details on " + dt.Rows[0]["INDATE"] + "</h3>");
                 }
                 builder.AppendLine("<table class='TableData CommonTable' style='width:100%;'>");
                 builder.AppendLine("<tr style='cursor: none;'>");
@@ -315,9 +309,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                 }
                 if (dtir != null && dtir.Rows.Count > 0) {
                     double TolbalAll = 0;
-                    int k = 0;
-                    k = checked((dtir.Rows.Count - 1));
-                    for (int dtrCount = 0; (dtrCount <= k); dtrCount = checked((dtrCount + 1))) {
+                    for (int dtrCount = 0; dtrCount < dtir.Rows.Count; dtrCount++) {
                         double tioral = 0;
                         double tiprerrn = 0;
                         double tiother = 0;
@@ -332,8 +324,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         double tbalIrrgnOut = 0;
                         double toOther = 0;
                         builder.AppendLine("<tr style='cursor: none;'>");
-                        builder.AppendLine("<td >" + Conversions.ToString(checked((dtrCount + 1))) + "</td>");
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='padding-left: 5px;'>", dtir.Rows[dtrCount]["INTIME"]), "</td>")));
+                        builder.AppendLine("<td >" + (dtrCount + 1).ToString() + "</td>");
+                        builder.AppendLine("<td style='padding-left: 5px;'>" + dtir.Rows[dtrCount]["INTIME"] + "</td>");
                         string strTankName = "";
                         string strQty = "";
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["ION_INTAKENGT"].ToString() + "</td>");
@@ -393,18 +385,18 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         }
                         tolIN = tioral + tiprerrn + tiother + tbalIrrgn + bALN;
                         builder.AppendLine("<td style='text-align: right;'>" + Conversions.ToString(tolIN) + "</td>");
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='text-align: right;'>", dtir.Rows[dtrCount]["NGTOUT"]), "</td>")));
+                        builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["NGTOUT"] + "</td>");
                         tiNGT = tiNGT + Convert.ToDouble(dtir.Rows[dtrCount]["NGTOUT"]);
                         tiNGT = tiNGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_NGT"]);
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='text-align: right;'>", dtir.Rows[dtrCount]["OUT_DRAIN1"]), "</td>")));
+                        builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN1"] + "</td>");
                         tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN1"]);
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='text-align: right;'>", dtir.Rows[dtrCount]["OUT_DRAIN2"]), "</td>")));
+                        builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN2"] + "</td>");
                         tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN2"]);
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='text-align: right;'>", dtir.Rows[dtrCount]["OUT_DRAIN3"]), "</td>")));
+                        builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN3"] + "</td>");
                         tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN3"]);
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='text-align: right;'>", dtir.Rows[dtrCount]["OUT_DRAIN4"]), "</td>")));
+                        builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN4"] + "</td>");
                         tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN4"]);
-                        builder.AppendLine(Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject("<td style='text-align: right;'>", dtir.Rows[dtrCount]["OUT_URINE"]), "</td>")));
+                        builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_URINE"] + "</td>");
                         tourine = tourine + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_URINE"]);
                         string strTankNameOUTH = "";
                         string strQtyOUTOTH = "";
@@ -495,7 +487,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objtoDate, objfrmDate, true);
                     }
                     else if ((string.CompareOrdinal(this.Request["CallFrom"], "PNS") == 0)) {
-                        toDateTiem = Conversions.ToString(Operators.ConcatenateObject(dt.Rows[0]["INDATE"], " 06:00:00 AM"));
+                        toDateTiem = dt.Rows[0]["INDATE"] + " 06:00:00 AM";
                         objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
                         fromDateTiem = objtoDate.AddDays(1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
                         objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
@@ -503,10 +495,9 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                     }
                     else if ((string.CompareOrdinal(this.Request["CallFrom"], "InTake") == 0)) {
                         if (!string.IsNullOrEmpty(this.Request["Indate"])) {
-                            objIODto = objInOutput;
-                            System.DateTime withVar4 = objIODto.INDATE;
-                            objGenFunc.ConvertToDate(this.Request["Indate"], ref withVar4, "dd/MM/yyyy");
-                            objIODto.INDATE = withVar4;
+                            System.DateTime inDate = objInOutput.INDATE;
+                            objGenFunc.ConvertToDate(this.Request["Indate"], ref inDate, "dd/MM/yyyy");
+                            objInOutput.INDATE = inDate;
                         }
                         toDateTiem = objInOutput.INDATE.ToString("dd/MM/yyyy") + " 06:00:00 AM";
                         objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
@@ -581,7 +572,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                                 strDSParent = strDSParent + "<set value='" + Conversions.ToString(IvTimeIntake) + "' /> ";
                                 
                                 strDSChild = strDSChild + "<set value='" + Conversions.ToString(IvTimeOut) + "' /> ";
-                                rCount = checked((rCount + 1));
+                                rCount++;
                             }
                             else {
                                 break;
@@ -689,7 +680,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                                         strDSChild = strDSChild + "<set value='" + Conversions.ToString(IvTimeOut) + "' /> ";
                                     }
                                 }
-                                rCount = checked((rCount + 1));
+                                rCount++;
                             }
                             else {
                                 break;
@@ -731,9 +722,9 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         if ((rCount <= 5)) {
                             objGenFun.ConvertToDate(Conversions.ToString(dr["INDATE"]), ref dtyDate, "dd/MM/yyyy");
                             strFileName = strFileName + "<category Label='" + objGenFun.GetDateString(dtyDate, "dd/MM/yy") + "'/>";
-                            strDSParent = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(strDSParent + "<set value='", dr["INTAKE_SUM"]), "' /> "));
-                            strDSChild = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(strDSChild + "<set value='", dr["OUTPUT_SUM"]), "' /> "));
-                            rCount = checked((rCount + 1));
+                            strDSParent = strDSParent + "<set value='" + dr["INTAKE_SUM"] + "' /> ";
+                            strDSChild = strDSChild + "<set value='" + dr["OUTPUT_SUM"] + "' /> ";
+                            rCount++;
                         }
                         else {
                             break;
@@ -773,8 +764,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         foreach (System.Data.DataRow dr in dutc) {
                             objGenFun.ConvertToDate(Conversions.ToString(dr["INDATE"]), ref dtyDate, "dd/MM/yyyy");
                             strFileName = strFileName + "<category Label='" + objGenFun.GetDateString(dtyDate, "dd/MM/yy") + "'/>";
-                            strDSParent = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(strDSParent + "<set value='", dr["INTAKE_SUM"]), "' /> "));
-                            strDSChild = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(strDSChild + "<set value='", dr["OUTPUT_SUM"]), "' /> "));
+                            strDSParent = strDSParent + "<set value='" + dr["INTAKE_SUM"] + "' /> ";
+                            strDSChild = strDSChild + "<set value='" + dr["OUTPUT_SUM"] + "' /> ";
                         }
                         strFileName = strFileName + "</categories>";
                         strDSParent = strDSParent + "</dataset>";
@@ -800,12 +791,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
             this.PrintAreaDiv.InnerHtml = strHtml;
         }
         catch (System.Exception ex) {
-            ProjectData.SetProjectError(ex);
-            System.Exception ex1 = ex;
             GenFunction objGenFunction = new GenFunction();
-            objGenFunction.AddToLogFile((("Method : " + MethodBase.GetCurrentMethod().Name + " , Exception: " + ex1.Message + " Exception Path : ") + System.Web.HttpContext.Current.Request.RawUrl), ex1, "", "");
-            ProjectData.ClearProjectError();
+            objGenFunction.AddToLogFile((("Method : " + MethodBase.GetCurrentMethod().Name + " , Exception: " + ex.Message + " Exception Path : ") + System.Web.HttpContext.Current.Request.RawUrl), ex, "", "");
         }
-        return functionReturnValue;
     }
 }
