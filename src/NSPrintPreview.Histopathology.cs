@@ -203,7 +203,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
         {
             if (!Information.IsDBNull(DtDoc.Rows[0]["DocName"]))
             {
-                strHtml = strHtml.Replace("[DoctorName]", HttpUtility.HtmlEncode(Conversions.ToString(Interaction.IIf(!Information.IsDBNull(DtDoc.Rows[0]["DocName"]), DtDoc.Rows[0]["DocName"], ""))));
+                strHtml = strHtml.Replace("[DoctorName]", HttpUtility.HtmlEncode(DtDoc.Rows[0]["DocName"].ToString()));
             }
             else
             {
@@ -212,7 +212,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
             if (!Information.IsDBNull(DtDoc.Rows[0]["DocQualification"]))
             {
-                strHtml = strHtml.Replace("[DocQualification]", HttpUtility.HtmlEncode(Conversions.ToString(Interaction.IIf(!Information.IsDBNull(DtDoc.Rows[0]["DocQualification"]), DtDoc.Rows[0]["DocQualification"], ""))));
+                strHtml = strHtml.Replace("[DocQualification]", HttpUtility.HtmlEncode(DtDoc.Rows[0]["DocQualification"].ToString()));
             }
             else
             {
@@ -221,7 +221,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
             if (!Information.IsDBNull(DtDoc.Rows[0]["DocSpeciality"]))
             {
-                strHtml = strHtml.Replace("[Speciality]", HttpUtility.HtmlEncode(Conversions.ToString(Interaction.IIf(!Information.IsDBNull(DtDoc.Rows[0]["DocSpeciality"]), DtDoc.Rows[0]["DocSpeciality"], ""))));
+                strHtml = strHtml.Replace("[Speciality]", HttpUtility.HtmlEncode(DtDoc.Rows[0]["DocSpeciality"].ToString()));
             }
             else
             {
@@ -238,10 +238,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            var x = ex;
             var objGenFun = new GenFunction();
-            objGenFun.AddToLogFile("Method : " + MethodBase.GetCurrentMethod().Name + " , " + "Exception: " + x.Message + " Exception Path : " + HttpContext.Current.Request.RawUrl, x);
-            ProjectData.ClearProjectError();
+            objGenFun.AddToLogFile("Method : " + MethodBase.GetCurrentMethod().Name + " , " + "Exception: " + ex.Message + " Exception Path : " + HttpContext.Current.Request.RawUrl, ex);
         }
 
     }
