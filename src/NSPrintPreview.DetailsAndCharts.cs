@@ -391,13 +391,10 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
 
         sb.AppendLine("</table>");
-        string func = sb.ToString();
-
-        return func;
+        return sb.ToString();
     }
     private string GetChart(string sChartType, string sWidth, string sHeight, string sDivId, string sXml)
     {
-        string fct;
         string str = "";
 
         str = "<script type='text/javascript'>  ";
@@ -413,14 +410,11 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
         str += "</script>";
 
-        fct = str;
-
-        return fct;
+        return str;
     }
 
     private string GetChartAll(string sChartType, string sWidth, string sHeight, string sDivId, string sXml)
     {
-        string fct;
         string str = "";
 
         str = "<script type='text/javascript'>  ";
@@ -436,14 +430,11 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
         str += "</script>";
 
-        fct = str;
-
-        return fct;
+        return str;
     }
 
     private string GetChartAllDetails(string sChartType, string sWidth, string sHeight, string sDivId, string sXml)
     {
-        string fct;
         string str = "";
 
         str = "<script type='text/javascript'>  ";
@@ -459,13 +450,10 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
         str += "</script>";
 
-        fct = str;
-
-        return fct;
+        return str;
     }
     private string GetChartExtndAll(string sChartType, string sWidth, string sHeight, string sDivId, string sXml)
     {
-        string fct;
         string str = "";
 
         str = "<script type='text/javascript'>  ";
@@ -481,13 +469,10 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
         str += "</script>";
 
-        fct = str;
-
-        return fct;
+        return str;
     }
     private string GetExtndChart(string sChartType, string sWidth, string sHeight, string sDivId, string sXml)
     {
-        string fct;
         string str = "";
 
         str = "<script type='text/javascript'>  ";
@@ -503,8 +488,6 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
         str += "</script>";
 
-        fct = str;
-
-        return fct;
+        return str;
     }
 }
