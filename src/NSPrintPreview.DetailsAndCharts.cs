@@ -146,7 +146,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                     double oral, prnt, othr, cleanseTotal, urineTotal, dinTotal, blToOutTotal, blToItemTotal;
                     string ora, prn, oth;
                     string ora1, prn1, oth1;
-                    double ngtTotal, intakeTotal;
+                    double intakeTotal, outputTotal;
                     double nngtTotal;
                     double bladderInTotal, ngtIntake;
 
@@ -159,8 +159,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                     urineTotal = 0;
                     dinTotal = 0;
                     blToOutTotal = 0;
+                    outputTotal = 0;
                     intakeTotal = 0;
-                    ngtTotal = 0;
                     blToItemTotal = 0;
                     bladderInTotal = 0;
                     ngtIntake = 0;
@@ -239,8 +239,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
 
                         bladderInTotal = bladderInTotal + Convert.ToDouble(dt.Rows[i]["IN_BLADDERVALUE"]);
                     }
-                    ngtTotal = oral + prnt + othr + bladderInTotal + ngtIntake;
-                    sb.AppendLine("<td style='text-align: right;'>" + ngtTotal.ToString() + "</td>");
+                    intakeTotal = oral + prnt + othr + bladderInTotal + ngtIntake;
+                    sb.AppendLine("<td style='text-align: right;'>" + intakeTotal.ToString() + "</td>");
                     sb.AppendLine("<td style='text-align: right;'>" + dt.Rows[i]["NGTOUT"] + "</td>");
                     nngtTotal = nngtTotal + Convert.ToDouble(dt.Rows[i]["NGTOUT"]);
                     nngtTotal = nngtTotal + Convert.ToDouble(dt.Rows[i]["OUT_NGT"]);
@@ -308,8 +308,8 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
                         blToItemTotal = blToItemTotal + Convert.ToDouble(dt.Rows[i]["OUT_BLADDERVALUE"]);
                     }
 
-                    intakeTotal = nngtTotal + cleanseTotal + urineTotal + Convert.ToDouble(out_othVal) + blToItemTotal;
-                    sb.AppendLine("<td style='text-align: right;'>" + intakeTotal.ToString() + "</td>");
+                    outputTotal = nngtTotal + cleanseTotal + urineTotal + Convert.ToDouble(out_othVal) + blToItemTotal;
+                    sb.AppendLine("<td style='text-align: right;'>" + outputTotal.ToString() + "</td>");
                     dinTotal = dinTotal + Convert.ToDouble(dt.Rows[i]["OUT_OTHVALUE"]);
                     blToOutTotal = oral + prnt + othr + bladderInTotal + ngtIntake - (nngtTotal + cleanseTotal + urineTotal + dinTotal + blToItemTotal);
                     sb.AppendLine("<td style='text-align: right;'>" + blToOutTotal.ToString() + "</td>");
