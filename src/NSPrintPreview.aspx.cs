@@ -316,10 +316,10 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         double tolIN = 0;
                         double tolOut = 0;
                         double tourine = 0;
-                        double tiNGT = 0;
+                        double toNGT = 0;
                         double tbal = 0;
-                        double tonGT = 0;
-                        double bALN = 0;
+                        double toDrain = 0;
+                        double tiNGT = 0;
                         double tbalIrrgn = 0;
                         double tbalIrrgnOut = 0;
                         double toOther = 0;
@@ -329,7 +329,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                         string strTankName = "";
                         string strQty = "";
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["ION_INTAKENGT"].ToString() + "</td>");
-                        bALN = Microsoft.VisualBasic.Conversion.Val(dtir.Rows[dtrCount]["ION_INTAKENGT"].ToString());
+                        tiNGT = Microsoft.VisualBasic.Conversion.Val(dtir.Rows[dtrCount]["ION_INTAKENGT"].ToString());
                         if ((Information.IsDBNull(dtir.Rows[dtrCount]["ITEM_OR"]) == false)) {
                             System.Data.DataTable dtItemName = objInOutBLL.GetInOutItem("", "", "FIRSTIN", "1", dtir.Rows[dtrCount]["ITEM_OR"].ToString());
                             strTankName = (dtItemName.Rows.Count > 0) ? Conversions.ToString(dtItemName.Rows[0]["ITEM"]) : "";
@@ -383,19 +383,19 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                             builder.AppendLine("<td style='text-align: right;'>" + Conversions.ToString(qtyIrrigationBI) + "</td>");
                             tbalIrrgn = tbalIrrgn + Convert.ToDouble(dtir.Rows[dtrCount]["IN_BLADDERVALUE"]);
                         }
-                        tolIN = tioral + tiprerrn + tiother + tbalIrrgn + bALN;
+                        tolIN = tioral + tiprerrn + tiother + tbalIrrgn + tiNGT;
                         builder.AppendLine("<td style='text-align: right;'>" + Conversions.ToString(tolIN) + "</td>");
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["NGTOUT"] + "</td>");
-                        tiNGT = tiNGT + Convert.ToDouble(dtir.Rows[dtrCount]["NGTOUT"]);
-                        tiNGT = tiNGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_NGT"]);
+                        toNGT = toNGT + Convert.ToDouble(dtir.Rows[dtrCount]["NGTOUT"]);
+                        toNGT = toNGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_NGT"]);
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN1"] + "</td>");
-                        tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN1"]);
+                        toDrain = toDrain + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN1"]);
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN2"] + "</td>");
-                        tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN2"]);
+                        toDrain = toDrain + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN2"]);
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN3"] + "</td>");
-                        tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN3"]);
+                        toDrain = toDrain + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN3"]);
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_DRAIN4"] + "</td>");
-                        tonGT = tonGT + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN4"]);
+                        toDrain = toDrain + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_DRAIN4"]);
                         builder.AppendLine("<td style='text-align: right;'>" + dtir.Rows[dtrCount]["OUT_URINE"] + "</td>");
                         tourine = tourine + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_URINE"]);
                         string strTankNameOUTH = "";
@@ -440,11 +440,11 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                             builder.AppendLine("<td style='text-align: right;'>" + Conversions.ToString(qtyIrrigationBO) + "</td>");
                             tbalIrrgnOut = tbalIrrgnOut + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_BLADDERVALUE"]);
                         }
-                        tolOut = tiNGT + tonGT + tourine + Conversions.ToDouble(strQtyOUTOTH) + tbalIrrgnOut;
+                        tolOut = toNGT + toDrain + tourine + Conversions.ToDouble(strQtyOUTOTH) + tbalIrrgnOut;
                         builder.AppendLine("<td style='text-align: right;'>" + Conversions.ToString(tolOut) + "</td>");
 
                         toOther = toOther + Convert.ToDouble(dtir.Rows[dtrCount]["OUT_OTHVALUE"]);
-                        tbal = tioral + tiprerrn + tiother + tbalIrrgn + bALN - (tiNGT + tonGT + tourine + toOther + tbalIrrgnOut);
+                        tbal = tioral + tiprerrn + tiother + tbalIrrgn + tiNGT - (toNGT + toDrain + tourine + toOther + tbalIrrgnOut);
                         builder.AppendLine("<td style='text-align: right;'>" + Conversions.ToString(tbal) + "</td>");
                         builder.AppendLine("</tr>");
                         TolbalAll = TolbalAll + tbal;
@@ -460,38 +460,38 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                     builder.AppendLine("<td style='text-align: right;font-weight: bold;'>" + Conversions.ToString(TolbalAll) + "</td>");
                     builder.AppendLine("</tr>");
                     string chkDatactime = System.DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
-                    string fromDateTiem = System.DateTime.Now.AddDays(1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
-                    string toDateTiem = System.DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
-                    System.DateTime objfrmDate = default(System.DateTime);
+                    string toDateTiem = System.DateTime.Now.AddDays(1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                    string fromDateTiem = System.DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
                     System.DateTime objtoDate = default(System.DateTime);
+                    System.DateTime objfrmDate = default(System.DateTime);
                     System.DateTime objChkDate = default(System.DateTime);
-                    objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
                     objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
+                    objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
                     objGenFunc.ConvertToDate(chkDatactime, ref objChkDate, "dd/MM/yyyy hh:mm:ss tt");
-                    if (((DateTime.Compare(objtoDate, objChkDate) <= 0) 
-                                && (DateTime.Compare(objChkDate, objfrmDate) < 0))) {
-                        toDateTiem = System.DateTime.Now.Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
-                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
-                        fromDateTiem = System.DateTime.Now.AddDays(1).Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
-                        objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
-                    }
-                    else {
-                        toDateTiem = System.DateTime.Now.AddDays(-1).Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
-                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
+                    if (((DateTime.Compare(objfrmDate, objChkDate) <= 0) 
+                                && (DateTime.Compare(objChkDate, objtoDate) < 0))) {
                         fromDateTiem = System.DateTime.Now.Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
                         objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
+                        toDateTiem = System.DateTime.Now.AddDays(1).Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
+                    }
+                    else {
+                        fromDateTiem = System.DateTime.Now.AddDays(-1).Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                        objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
+                        toDateTiem = System.DateTime.Now.Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
                     }
 
                     double totalInfusion = 0;
                     if ((string.CompareOrdinal(this.Request["CallFrom"], "") != 0) && (string.CompareOrdinal(this.Request["CallFrom"], "PR") == 0)) {
-                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objtoDate, objfrmDate, true);
+                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objfrmDate, objtoDate, true);
                     }
                     else if ((string.CompareOrdinal(this.Request["CallFrom"], "PNS") == 0)) {
-                        toDateTiem = dt.Rows[0]["INDATE"] + " 06:00:00 AM";
-                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
-                        fromDateTiem = objtoDate.AddDays(1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                        fromDateTiem = dt.Rows[0]["INDATE"] + " 06:00:00 AM";
                         objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
-                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objtoDate, objfrmDate);
+                        toDateTiem = objfrmDate.AddDays(1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
+                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objfrmDate, objtoDate);
                     }
                     else if ((string.CompareOrdinal(this.Request["CallFrom"], "InTake") == 0)) {
                         if (!string.IsNullOrEmpty(this.Request["Indate"])) {
@@ -499,14 +499,14 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page, System.Web.SessionS
                             objGenFunc.ConvertToDate(this.Request["Indate"], ref inDate, "dd/MM/yyyy");
                             objInOutput.INDATE = inDate;
                         }
-                        toDateTiem = objInOutput.INDATE.ToString("dd/MM/yyyy") + " 06:00:00 AM";
-                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
-                        fromDateTiem = objtoDate.AddDays(1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                        fromDateTiem = objInOutput.INDATE.ToString("dd/MM/yyyy") + " 06:00:00 AM";
                         objGenFunc.ConvertToDate(fromDateTiem, ref objfrmDate, "dd/MM/yyyy hh:mm:ss tt");
-                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objtoDate, objfrmDate);
+                        toDateTiem = objfrmDate.AddDays(1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 06:00:00 AM";
+                        objGenFunc.ConvertToDate(toDateTiem, ref objtoDate, "dd/MM/yyyy hh:mm:ss tt");
+                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objfrmDate, objtoDate);
                     }
                     else {
-                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objtoDate, objfrmDate);
+                        totalInfusion = objInOutBLL.GetTotalInfusionTransQty(this.Request.QueryString["IpNo"].ToString().Trim(), objfrmDate, objtoDate);
                     }
                     builder.AppendLine("<tr>");
                     if (objNsDto.SHOWBLADDERIRRGN) {
