@@ -262,10 +262,9 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
         }
         catch (Exception Ex)
         {
-            GenFunction objGenFunctions = objgen;
             // Errors are logged with the method name and requested URL and are not rethrown. The
             // print area then keeps whatever it held before this call.
-            objGenFunctions.AddToLogFile("Method : " + MethodBase.GetCurrentMethod().Name + " , Exception: " + Ex.Message + " Exception Path : " + HttpContext.Current.Request.RawUrl, Ex, "", "");
+            objgen.AddToLogFile("Method : " + MethodBase.GetCurrentMethod().Name + " , Exception: " + Ex.Message + " Exception Path : " + HttpContext.Current.Request.RawUrl, Ex, "", "");
         }
     }
 
