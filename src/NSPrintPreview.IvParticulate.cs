@@ -277,7 +277,7 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
     /// </returns>
     public string GenarateIpPatientInfo(string type = "")
     {
-        InPatientBLL objUHIncharge = new InPatientBLL();
+        InPatientBLL objInPatientBLL = new InPatientBLL();
         DataTable dtInPatient = new DataTable();
         DataTable dtIP = new DataTable();
         string strTable = "";
@@ -297,18 +297,18 @@ public partial class NS_NSPrintPreview : System.Web.UI.Page
             // patient's latest admission.
             if (Request["ipno"] == null)
             {
-                 dtIP = objUHIncharge.GetPatientAdmissonsList(Request["Pt_No"]);
+                 dtIP = objInPatientBLL.GetPatientAdmissonsList(Request["Pt_No"]);
                 if (dtIP.Rows.Count > 0)
                 {
                     // Only the first admission in the list is used to fetch the in-patient
                     // details.
-                    dtInPatient = objUHIncharge.GetInPatientInfo(dtIP.Rows[0]["IP_NO"].ToString());
+                    dtInPatient = objInPatientBLL.GetInPatientInfo(dtIP.Rows[0]["IP_NO"].ToString());
                     strTable += "<td><strong>" + HttpUtility.HtmlEncode(Request["Pt_No"].ToString()) + "</strong></td>";
                 }
             }
             else
             {
-                dtInPatient = objUHIncharge.GetInPatientInfo(Request.QueryString["ipno"].ToString());
+                dtInPatient = objInPatientBLL.GetInPatientInfo(Request.QueryString["ipno"].ToString());
                 strTable += "<td><strong>" + HttpUtility.HtmlEncode(Request["Pt_No"].ToString()) + "</strong></td>";
             }
             // If no in-patient record is found, only the Patient ID cell is emitted and the name,
